@@ -48,27 +48,24 @@ public class PunchCardService
         var transit = DistanceMatrix(origin, shifts, "transit");
         for (var i = 0; i < shifts.Count; i++)
         {
-            if (driving[i].GetProperty("status").GetString() == "OK")
-            {
-                shifts[i].Distance = driving[i].GetProperty("distance").GetProperty("text").GetString();
-                shifts[i].Duration = driving[i].GetProperty("duration").GetProperty("text").GetString();
-            }
-            if (transit[i].GetProperty("status").GetString() == "OK")
-            {
-                shifts[i].TransitDistance = transit[i].GetProperty("distance").GetProperty("text").GetString();
-                shifts[i].TransitDuration = transit[i].GetProperty("duration").GetProperty("text").GetString();
-            }
+            (shifts[i].Distance, shifts[i].Duration) = driving[i];
+            (shifts[i].TransitDistance, shifts[i].TransitDuration) = transit[i];
         }
         return shifts;
     }
 
-    // One Distance Matrix request from the origin to every shift's house; the elements come back in the shifts' order.
-    private JsonElement[] DistanceMatrix(string origin, List<ShiftInfoWithDistance> shifts, string mode)
+    // One Distance Matrix request from the origin to every shift's house; the elements come back in the shifts' order,
+    // and one whose status isn't OK gives no distance or duration.
+    private (string? Distance, string? Duration)[] DistanceMatrix(string origin, List<ShiftInfoWithDistance> shifts, string mode)
     {
         var destinations = string.Join('|', shifts.Select(s => s.HouseAddress));
         var url = $"{_configuration["GoogleMaps:DistanceMatrixUrl"]}?origins={Uri.EscapeDataString(origin)}"
             + $"&destinations={Uri.EscapeDataString(destinations)}&mode={mode}&key={_configuration["GoogleMaps:ApiKey"]}";
         using var json = JsonDocument.Parse(_httpClient.GetStringAsync(url).GetAwaiter().GetResult());
-        return json.RootElement.GetProperty("rows")[0].GetProperty("elements").EnumerateArray().Select(e => e.Clone()).ToArray();
+        return json.RootElement.GetProperty("rows")[0].GetProperty("elements").EnumerateArray()
+            .Select(e => e.GetProperty("status").GetString() == "OK"
+                ? (e.GetProperty("distance").GetProperty("text").GetString(), e.GetProperty("duration").GetProperty("text").GetString())
+                : ((string?)null, (string?)null))
+            .ToArray();
     }
 }
