@@ -61,8 +61,7 @@ namespace LANNOTRO.BMS.Api.Helpers
         public static IEnumerable<T> ExecuteSQLQuery(DbContext dbContext, string sqlQuery, Dictionary<string, object> queryParams)
         {
             DataSet ds = new DataSet();
-            // Unlike the stored procedure path, this command is not disposed.
-            SqlCommand command = (SqlCommand)dbContext.Database.GetDbConnection().CreateCommand();
+            using SqlCommand command = (SqlCommand)dbContext.Database.GetDbConnection().CreateCommand();
             try
             {
                 command.CommandText = sqlQuery;
@@ -73,7 +72,7 @@ namespace LANNOTRO.BMS.Api.Helpers
                     command.Parameters.AddWithValue("@" + queryParam.Key, queryParam.Value);
                 }
 
-                SqlDataAdapter dataAdapter = new SqlDataAdapter(command);
+                using SqlDataAdapter dataAdapter = new SqlDataAdapter(command);
                 dataAdapter.Fill(ds);
 
                 IEnumerable<T> ListOfT = ConvertToList(ds.Tables[0]);
@@ -89,13 +88,13 @@ namespace LANNOTRO.BMS.Api.Helpers
         public static IEnumerable<T> ExecuteSQLQuery(DbContext dbContext, string sqlQuery)
         {
             DataSet ds = new DataSet();
-            SqlCommand command = (SqlCommand)dbContext.Database.GetDbConnection().CreateCommand();
+            using SqlCommand command = (SqlCommand)dbContext.Database.GetDbConnection().CreateCommand();
             try
             {
                 command.CommandText = sqlQuery;
                 command.CommandType = CommandType.Text;
 
-                SqlDataAdapter dataAdapter = new SqlDataAdapter(command);
+                using SqlDataAdapter dataAdapter = new SqlDataAdapter(command);
                 dataAdapter.Fill(ds);
                 IEnumerable<T> ListOfT = ConvertToList(ds.Tables[0]);
 
